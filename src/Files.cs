@@ -48,9 +48,13 @@ namespace Item_Creator
             }
         }
 
+        /// <summary>
+        /// Builds Main.SQLInformation for Main.World; keywords after the server name in the Login
+        /// value come last, so they win over the default Windows authentication.
+        /// </summary>
         public static void SetupConfig()
         {
-           
+            Main.SQLInformation = "Integrated Security=True;Initial Catalog=" + GetValue(Main.World + ": ") + ";Data Source=" + GetValue("Login: ");
         }
 
         /// <summary>
