@@ -72,8 +72,7 @@ namespace Item_Creator
                 {
                     if (line.Contains(Value))
                     {
-                        line = line.Replace(Value, "");
-                        return line;
+                        return line.Replace(Value, "");
                     }
                 }
             }
